@@ -137,10 +137,11 @@ public class GameTests
         StartRun();
         var path = LevelGenerator.instance.blocks;
         for (int i = 0; i < 200 || path[TileOfBall()].transform.position - ballAt is var d && Math.Abs(d.x) + Math.Abs(d.z) > 0.3f; i++) Steer();
-        Vector3 tile = path[TileOfBall()].transform.position;
+        int at = TileOfBall();
+        Vector3 tile = path[at].transform.position;
         Assert.Equal(2 - tile.x + tile.z, game.score);
-        Assert.Equal(11, path.Count - TileOfBall());
-        Assert.Equal(0f, path[TileOfBall() - 1].transform.position.y);
+        Assert.Equal(11, path.Count - at);
+        Assert.Equal(0f, path[at - 1].transform.position.y);
         Assert.Contains(path, b => b.transform.position.y < 0);
         Assert.DoesNotContain(first, path);
         Assert.DoesNotContain(first, Object.FindObjectsOfType<Block>());
