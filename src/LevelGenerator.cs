@@ -48,7 +48,7 @@ public class LevelGenerator : MonoBehaviour
         }
 
         // INIT LEVEL
-        GameObject start = Instantiate(startBlock_prefab, startSpawn, Quaternion.identity);
+        Instantiate(startBlock_prefab, startSpawn, Quaternion.identity);
 
         // INIT BLOCK 0
         GameObject block = Instantiate(block_prefab, Vector3.zero, Quaternion.identity);
@@ -83,7 +83,7 @@ public class LevelGenerator : MonoBehaviour
         if(test <1)
         {
             // Create crystal
-            GameObject crystal = Instantiate(crystal_prefab, spawn + Vector3.up , Quaternion.identity);
+            Instantiate(crystal_prefab, spawn + Vector3.up , Quaternion.identity);
         }
 
     }
