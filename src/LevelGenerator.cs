@@ -68,19 +68,19 @@ public class LevelGenerator : MonoBehaviour
         // Precedent Block
         Block previousBlock = blocks[blocks.Count - 1];
 
-        float test = Random.Range(-1f, 1f);
+        float roll = Random.Range(-1f, 1f);
         // Each new tile is one unit forward or one unit left of the previous one, giving the
         // zigzag.
-        Vector3 spawn = previousBlock.transform.position +(test<0? previousBlock.transform.forward : -previousBlock.transform.right);
+        Vector3 spawn = previousBlock.transform.position +(roll<0? previousBlock.transform.forward : -previousBlock.transform.right);
  
        
         GameObject block = Instantiate(block_prefab, spawn , Quaternion.identity);
         blocks.Add(block.GetComponent<Block>());
 
         // Crystal
-        test = Random.Range(0f , 10f);
+        roll = Random.Range(0f , 10f);
         // Roughly one tile in ten gets a crystal floating one unit above it.
-        if(test <1)
+        if(roll <1)
         {
             // Create crystal
             Instantiate(crystal_prefab, spawn + Vector3.up , Quaternion.identity);
